@@ -170,14 +170,15 @@ public class LevelManager : MonoBehaviour {
 
 				FreemodeStand.SetActive (false);
 			}
-			// The label always uses LevelID, in mode 2 as well; IDs 0-8 get a leading zero, e.g.
+			// The label uses the mode's ID (LevelIDTIME in mode 2); IDs 0-8 get a leading zero, e.g.
 			// ID 4 shows "LEVEL - 05".
 			if (PlayerPrefs.GetInt ("Mode") != 3)
 			{
-				if (PlayerPrefs.GetInt ("LevelID") < 9) {
-					LevelNoText.text = "LEVEL - " + "0" + (PlayerPrefs.GetInt ("LevelID") + 1);
+				string idKey = PlayerPrefs.GetInt ("Mode") == 2 ? "LevelIDTIME" : "LevelID";
+				if (PlayerPrefs.GetInt (idKey) < 9) {
+					LevelNoText.text = "LEVEL - " + "0" + (PlayerPrefs.GetInt (idKey) + 1);
 				} else {
-					LevelNoText.text = "LEVEL - " + (PlayerPrefs.GetInt ("LevelID") + 1);
+					LevelNoText.text = "LEVEL - " + (PlayerPrefs.GetInt (idKey) + 1);
 				}
 			}
 			Debug.Log ("between .25 and .50>level id" + PlayerPrefs.GetInt ("LevelID"));
