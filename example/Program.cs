@@ -14,15 +14,15 @@ using UnityEngine.UI;
 /// </summary>
 public static class SceneBuilder {
 
-	static T Add<T> (string name, bool active = true, Transform parent = null) where T : Component, new() {
+	static GameObject Make (string name, bool active = true, Transform parent = null) {
 		GameObject o = new GameObject (name);
 		o.SetActive (active);
 		o.transform.SetParent (parent);
-		return o.AddComponent<T> ();
+		return o;
 	}
 
-	static GameObject Make (string name, bool active = true) {
-		return Add<Transform> (name, active).gameObject;
+	static T Add<T> (string name, bool active = true, Transform parent = null) where T : Component, new() {
+		return Make (name, active, parent).AddComponent<T> ();
 	}
 
 	// "level" or "level:N" (build index 1 to 6), "select" or "loadlev".
