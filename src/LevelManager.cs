@@ -213,14 +213,14 @@ public class LevelManager : MonoBehaviour {
 
 	public void NextLev(){
 		if (PlayerPrefs.GetInt ("Mode") == 1) {
-			// IDs 0-9 advance by one, so 9 becomes 10; above 9 the ID wraps to 0.
-			if (PlayerPrefs.GetInt ("LevelID") <= 9) {
+			// IDs advance by one up to the last level; after the last the ID wraps to 0.
+			if (PlayerPrefs.GetInt ("LevelID") < AllLevels.Length - 1) {
 				PlayerPrefs.SetInt ("LevelID", PlayerPrefs.GetInt ("LevelID") + 1);
 			} else {
 				PlayerPrefs.SetInt ("LevelID", 0);
 			}
 		}else if (PlayerPrefs.GetInt ("Mode") == 2) {
-			if (PlayerPrefs.GetInt ("LevelIDTIME") <= 9) {
+			if (PlayerPrefs.GetInt ("LevelIDTIME") < AllLevels.Length - 1) {
 				PlayerPrefs.SetInt ("LevelIDTIME", PlayerPrefs.GetInt ("LevelIDTIME") + 1);
 			} else {
 				PlayerPrefs.SetInt ("LevelIDTIME", 0);

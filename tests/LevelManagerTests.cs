@@ -242,8 +242,9 @@ public class LevelManagerTests {
 
 	[Theory]
 	[InlineData (9, 10)]
-	[InlineData (10, 0)]
-	public void NextLevelWrapsAboveNine (int id, int next) {
+	[InlineData (10, 11)]
+	[InlineData (29, 0)]
+	public void NextLevelWrapsAfterTheLast (int id, int next) {
 		PlayerPrefs.SetInt ("Mode", 1);
 		PlayerPrefs.SetInt ("LevelID", id);
 		Open ("level:2").NextLev ();
@@ -255,9 +256,9 @@ public class LevelManagerTests {
 	public void NextLevelInTimeModeMovesLevelIdTime () {
 		PlayerPrefs.SetInt ("Mode", 2);
 		PlayerPrefs.SetInt ("LevelID", 5);
-		PlayerPrefs.SetInt ("LevelIDTIME", 2);
+		PlayerPrefs.SetInt ("LevelIDTIME", 12);
 		Open ("level:6").NextLev ();
-		Assert.Equal (3, PlayerPrefs.GetInt ("LevelIDTIME"));
+		Assert.Equal (13, PlayerPrefs.GetInt ("LevelIDTIME"));
 		Assert.Equal (5, PlayerPrefs.GetInt ("LevelID"));
 		Assert.Equal (5, SceneManager.GetActiveScene ().buildIndex);
 	}
