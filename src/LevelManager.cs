@@ -58,7 +58,7 @@ public class LevelManager : MonoBehaviour {
 	public Sprite startEnBtnSprite;
 
 	public GameObject FreemodeStand;
-	int counter =0;
+	static int counter =0;
 	public GameObject loadingObj;
 	public GameObject healthObj;
 	public GameObject help1;
@@ -251,8 +251,7 @@ public class LevelManager : MonoBehaviour {
 		if(levcomptObj!=null)
 			levcomptObj.SetActive (false);
 
-		// counter lives only as long as this scene's instance, so it counts retries within one
-		// loaded scene.
+		// counter is static, so it counts retries across the scenes each retry reloads.
 		counter++;
 		if (counter >= 2) {
 			PlayerPrefs.SetInt ("ads", counter);
