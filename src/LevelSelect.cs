@@ -11,7 +11,7 @@ public class LevelSelect : MonoBehaviour {
 	public Sprite SelLevImg;
 	public Sprite unSeleImg;
 	public GameObject loadingObj;
-	int temp;
+	int unlockedLevels;
 
 	public Text[] bestTime;
 
@@ -21,12 +21,12 @@ public class LevelSelect : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 		if (PlayerPrefs.GetInt ("Mode") == 1) {
-			temp = PlayerPrefs.GetInt ("LevelNum");
+			unlockedLevels = PlayerPrefs.GetInt ("LevelNum");
 
-				// Unlocks indices 0 to temp-1; the i == temp pass does nothing. Locks needs temp
-				// entries.
-				for (int i = 0; i <= temp; i++) {
-					if (temp > i) {
+				// Unlocks indices 0 to unlockedLevels-1; the i == unlockedLevels pass does nothing. Locks
+				// needs unlockedLevels entries.
+				for (int i = 0; i <= unlockedLevels; i++) {
+					if (unlockedLevels > i) {
 						Locks [i].SetActive (false);
 					}
 				}
@@ -44,10 +44,10 @@ public class LevelSelect : MonoBehaviour {
 				this.transform.GetChild (PlayerPrefs.GetInt ("LevelNum") - 1).GetChild (0).GetComponent<Text> ().color = Color.black;
 
 			} else if (PlayerPrefs.GetInt ("Mode") == 2) {
-			temp = PlayerPrefs.GetInt ("LevelNumTM");
+			unlockedLevels = PlayerPrefs.GetInt ("LevelNumTM");
 
-				for (int i = 0; i <= temp; i++) {
-					if (temp > i) {
+				for (int i = 0; i <= unlockedLevels; i++) {
+					if (unlockedLevels > i) {
 						Locks [i].SetActive (false);
 					}
 				}
@@ -66,7 +66,7 @@ public class LevelSelect : MonoBehaviour {
 	public void LoadLevel(int id){
 		if (PlayerPrefs.GetInt ("Mode") == 1) {
 			// Only IDs below the saved progress count load, matching the unlocked buttons.
-			if (id < temp) {
+			if (id < unlockedLevels) {
 				PlayerPrefs.SetInt ("LevelID", id);
 				loadingObj.SetActive (true);
 				if (id < 10) {
@@ -77,7 +77,7 @@ public class LevelSelect : MonoBehaviour {
 					SceneManager.LoadSceneAsync (Random.Range (5, 6));
 			}
 		} else if (PlayerPrefs.GetInt ("Mode") == 2) {
-			if (id < temp) {
+			if (id < unlockedLevels) {
 			PlayerPrefs.SetInt ("LevelIDTIME", id);
 				loadingObj.SetActive (true);
 			if (id < 10) {
