@@ -2,9 +2,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 
 public class LoadLev : MonoBehaviour {
-	public LoadLev () {
-	
-	}
 	// Use this for initialization
 	void Start () {
 	
